@@ -1,0 +1,7 @@
+namespace Martingales
+{
+    public enum BettingFunctionType
+    {
+        Fixed,
+    }
+}

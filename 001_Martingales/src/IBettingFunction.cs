@@ -1,0 +1,7 @@
+namespace Martingales
+{
+    internal interface IBettingFunction
+    {
+        double Compute(double pvalue);
+    }
+}

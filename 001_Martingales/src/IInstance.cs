@@ -1,0 +1,13 @@
+namespace Martingales
+{
+    using System;
+
+    public interface IInstance<T>
+    {
+        DateTime Time { get; }
+
+        T Value { get; }
+
+        Type Type { get; }
+    }
+}

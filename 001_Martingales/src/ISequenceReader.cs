@@ -1,0 +1,9 @@
+namespace Martingales
+{
+    public interface ISequenceReader
+    {
+        Instance GetNext();
+        bool HasNext();
+        void Reset();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Martingales
+{
+    [Serializable]    
+    public enum MartingaleType
+    {
+        Power,
+        PowerAvg
+    }
+}

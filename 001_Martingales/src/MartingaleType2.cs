@@ -1,0 +1,8 @@
+namespace Martingales
+{
+    public enum MartingaleType2
+    {
+        PowerAvgCache,
+        AllMartingales
+    }
+}
