@@ -10,12 +10,12 @@ namespace Martingales
     class BettingFunctionFactory
     {
         /// <summary>
-        /// parameters is dereferenced for FixedPower, so the null default only suits the other
+        /// parameters is dereferenced for Fixed, so the null default only suits the other
         /// types, and all of those throw.
         /// </summary>
         public static IBettingFunction Create(BettingFunctionType type, Parameters parameters = null)
         {
-            if (type == BettingFunctionType.FixedPower)
+            if (type == BettingFunctionType.Fixed)
             {
                 var epsilon = parameters.Get(BettingFunctionParams.FixedEpsilon);
                 if (epsilon == null)

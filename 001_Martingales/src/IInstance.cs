@@ -10,4 +10,8 @@ namespace Martingales
 
         Type Type { get; }
     }
+
+    public interface Instance : IInstance<double>
+    {
+    }
 }

@@ -36,7 +36,7 @@ namespace Martingales
             reader.WriteOutput(fileName + "-" + mType + ".csv");
         }
         
-        static void Main1(string[] args)
+        static void Main(string[] args)
         {
 
             Options op = Options.Parse(args);
