@@ -42,7 +42,7 @@ namespace Martingales
             Options op = Options.Parse(args);
             if (op.NumParams < 3)
             {
-                Console.WriteLine("Usage: Martingales -data <test|filereader> -file <filename> -type <power|poweravg> -thresh 25 -hist 100 -epsilon 0.95 \n" +
+                Console.WriteLine("Usage: Martingales -data <test|datasetreader> -file <filename> -type <power|poweravg> -thresh 25 -hist 100 -epsilon 0.95 \n" +
                     "          -data <filepath> -index <int> -delim <char> ....\n");
                 Environment.Exit(1);
             }
@@ -62,7 +62,7 @@ namespace Martingales
             else if (File.Exists(dataType))
             {
                 Console.WriteLine("index =  " + op.Get<int>("index"));
-                r = new FileDataSequence(dataType, op.Get<int>("index"), ",", false);
+                r = new FileDataSequence(dataType, op.Get<int>("index"), op.Get<string>("delim"), false);
             }
             if (r == null)
             {
@@ -112,6 +112,7 @@ namespace Martingales
             IMartingale m = null;
             Parameters pars = new Parameters();
             pars.Set("power-history-size", histSize);
+            pars.Set("history-size", histSize);
             if (strType != null)
             {
                 SetStrangenessParams(strType, pars);

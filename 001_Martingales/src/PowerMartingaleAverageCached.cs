@@ -31,6 +31,7 @@ namespace Martingales
         public PowerMartingaleAverageCached(int histSize, IStrangenessFunction sf)
         {
             this.maxHistory = histSize;
+            this.strangenessHistory = histSize;
             this.strangenessFunc = sf;
             instToStrangeness = new Dictionary<Instance, InstanceData>(new InstanceEquality());
             RecomputeCounter = 0;
@@ -197,10 +198,15 @@ namespace Martingales
             else
             {
                 RecomputeCounter++;
-                Tuple<double, double[]> strangenessResult = null;
+                Tuple<double, double[]> strangenessResult = Tuple.Create(ComputeStrangenessValues(x), svalues.ToArray());
                 svalueX = strangenessResult.Item1;
                 double[] strangenessVals = strangenessResult.Item2;
-                var hist = instancesQ.Skip(instancesQ.Count - strangenessVals.Length);
+                var hist = instancesQ.Skip(instancesQ.Count - strangenessVals.Length).ToList();
+                for (int i = 0; i < hist.Count; i++)
+                {
+                    if (instToStrangeness.ContainsKey(hist[i]))
+                        instToStrangeness[hist[i]].strangeness = strangenessVals[i];
+                }
                 // A new value gets an entry with one holder. An existing entry already gained its
                 // holder above.
                 if (!instToStrangeness.ContainsKey(x))
