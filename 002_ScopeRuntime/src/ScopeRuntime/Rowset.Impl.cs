@@ -503,7 +503,7 @@ namespace ScopeRuntime
         public virtual object FromJson(string token)
         {
             System.Web.Script.Serialization.JavaScriptSerializer jss = new System.Web.Script.Serialization.JavaScriptSerializer();
-            var objArray = jss.Deserialize<object[]>(token);
+            var objArray = (object[])jss.DeserializeObject(token);
             return FromJsonObj(objArray);
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Microsoft.Scope.Interfaces;
 using ScopeRuntime;
 namespace ScopeRuntime
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.CompilerServices;
-using Microsoft.Scope.Interfaces;
 using ScopeRuntime;
 namespace ScopeRuntime
 {

@@ -87,6 +87,37 @@ namespace ScopeRuntime
             return this.typeInfo.IsNullable;
         }
 
+        public override object DefaultValue
+        {
+            get
+            {
+                return this.IsValueType ? Activator.CreateInstance(this.ClrType) : null;
+            }
+        }
+
+        internal override ScopeCasts DetermineCasts()
+        {
+            return new ScopeCasts(this);
+        }
+
+        public override string ToLiteral(object v)
+        {
+            if (v != null)
+            {
+                throw new NotSupportedException();
+            }
+            return Null;
+        }
+
+        public override string ToExpression(object v)
+        {
+            if (v != null)
+            {
+                throw new NotSupportedException();
+            }
+            return ToTypedLiteral(null);
+        }
+
         public override ScopeType AsNullable()
         {
             return this.asNullable ?? (this.asNullable = this.typeInfo.AsNullable().AsScopeUdt());

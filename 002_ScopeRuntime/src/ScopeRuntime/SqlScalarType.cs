@@ -120,6 +120,23 @@ namespace ScopeRuntime
             get { return null; }
         }
 
+        public override string ToString(object v)
+        {
+            return v == null ? null : this.ToCSharpType().ToString(((TSqlType)v).Value);
+        }
+
+        public override bool TryParse(string s, out object v)
+        {
+            object clrValue;
+            if (this.ToCSharpType().TryParse(s, out clrValue))
+            {
+                v = this.Create(clrValue);
+                return true;
+            }
+            v = null;
+            return false;
+        }
+
         public override int Compare(object x, object y)
         {
             return SqlType.Compare<TSqlType>((TSqlType)x, (TSqlType)y);

@@ -74,7 +74,7 @@ namespace ScopeRuntime
                     format = string.Format(format, "cli::array<{0}, " + type.GetArrayRank() + ">^");
                     type = type.GetElementType();
                 } while (type.IsArray);
-                return string.Format(format, GetCppClrName(type, typeArguments, true));
+                return string.Format(format, GetCppClrName(type, type.GetGenericArguments(), true));
             }
 
             int tickIndex = type.Name.IndexOf('`');
