@@ -89,6 +89,8 @@ namespace ScopeRuntime.Tests
             Assert.Equal("null", map.ToLiteral(null));
             Assert.Equal("new Microsoft.Analytics.Types.Sql.SqlArray<System.Int32>(new int[]{1, (-2)})",
                 ScopeTypes.Supported["SQL.ARRAY<int>"].ToExpression(new SqlArray<int>(new[] { 1, -2 })));
+            Assert.Equal("new Microsoft.SCOPE.Types.ScopeStruct(new Dictionary<string,object>{{@\"a\", 1}, {@\"b\", @\"q\"}})",
+                ScopeTypes.Supported["STRUCT<a int, b string>"].ToExpression(new ScopeStruct(new Dictionary<string, object> { { "a", 1 }, { "b", "q" } })));
         }
 
         [Theory]

@@ -893,7 +893,7 @@ namespace ScopeRuntime
                 var value = d.Value;
                 var textType = value != null ? value.GetType() : typeof(string);
                 var type = ScopeTypes.Supported[textType];
-                dlist.Add("{" + key + ", " + type.ToExpression(value) + "}");
+                dlist.Add("{" + ScopeTypes.String.ToExpression(key) + ", " + type.ToExpression(value) + "}");
             }
             return string.Format("new {0}(new Dictionary<string,object>{{{1}}})", CSharpName, string.Join(", ", dlist));
         }
