@@ -241,13 +241,11 @@ namespace Martingales
                 ValidationWindowLength = this.HistorySize;
             }
 
-            int validationWindowEnd = ValidationWindowStart;
-
             // E.g. validation start 12, size 6, forecast start 30 and 50 observations give
-            // ValidationWindowStart 19 and ForecastWindowStart 37. ForecastWindowLength is then 50
-            // − (19 + 6) = 25.
+            // ValidationWindowStart 19 and ForecastWindowStart 37. ForecastWindowLength, from the
+            // forecast start to the end of the series, is then 50 − 30 = 20.
             ForecastWindowStart = dataStartIdx + seqForecastStart;
-            ForecastWindowLength = numObs - (validationWindowEnd + ValidationWindowLength);
+            ForecastWindowLength = numObs - seqForecastStart;
         }
 
         private void setPropsForM1(string[] toks)
@@ -274,10 +272,8 @@ namespace Martingales
                 ValidationWindowLength = this.HistorySize;
             }
 
-            int validationWindowEnd = ValidationWindowStart;
-
             ForecastWindowStart = dataStartIdx + seqForecastStart;
-            ForecastWindowLength = numObs - (validationWindowEnd + ValidationWindowLength);
+            ForecastWindowLength = numObs - seqForecastStart;
         }
 
         private void setPropsForM2(string[] toks)
@@ -303,10 +299,8 @@ namespace Martingales
                 ValidationWindowLength = this.HistorySize;
             }
 
-            int validationWindowEnd = ValidationWindowStart;
-
             ForecastWindowStart = dataStartIdx + seqForecastStart;
-            ForecastWindowLength = numObs - (validationWindowEnd + ValidationWindowLength);
+            ForecastWindowLength = numObs - seqForecastStart;
         }
 
         
@@ -332,10 +326,8 @@ namespace Martingales
                 ValidationWindowLength = this.HistorySize;
             }
 
-            int validationWindowEnd = ValidationWindowStart;
-
             ForecastWindowStart = dataStartIdx + seqForecastStart;
-            ForecastWindowLength = numObs - (validationWindowEnd + ValidationWindowLength);
+            ForecastWindowLength = numObs - seqForecastStart;
         }
         #endregion 
     }

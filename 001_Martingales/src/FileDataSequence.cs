@@ -54,9 +54,9 @@ namespace Martingales
             var input = inputLine.Split(this.delim)[this.inputDataIdx];
             input = input.Replace("\"", "");
             DateTime dt = DateTime.Now;
-            if (this.inputDataIdx != 0)
+            if (this.inputDataIdx != 0 && !DateTime.TryParse(inputLine.Split(this.delim)[0], out dt))
             {
-                DateTime.TryParse(inputLine.Split(this.delim)[0], out dt);
+                dt = DateTime.Now;
             }
 
             return InstanceFactory.CreateInstance(Double.Parse(input), dt);
@@ -65,6 +65,7 @@ namespace Martingales
         public void Reset()
         {
             this.idx = 0;
+            if (this.inputlines.Length == 0) return;
 
             // If the first line is a header line just skip it
             var data = this.inputlines[0].Split(this.delim)[this.inputDataIdx];
@@ -78,11 +79,11 @@ namespace Martingales
         {
             Console.WriteLine("Writing output to " + file);
 
-            System.IO.StreamWriter sw = new System.IO.StreamWriter(file);
             if (martingaleOutputs.Length != this.inputlines.Length)
             {
                 throw new Exception("DumpOutput: The input data and output data lengths should match ");
             }
+            System.IO.StreamWriter sw = new System.IO.StreamWriter(file);
 
             for (int i = 0; i < this.inputlines.Length; i++)
             {

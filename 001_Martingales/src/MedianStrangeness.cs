@@ -27,8 +27,8 @@ namespace Martingales
             double negVal = sortedHistory[0].Value;
             double xval = x.Value;
 
-            // A negative minimum is added to both the median and x.
-            if (negVal < 0) { med += negVal; xval += negVal; }
+            // A negative minimum's magnitude is added to both the median and x.
+            if (negVal < 0) { med += Math.Abs(negVal); xval += Math.Abs(negVal); }
             // A median below 1 is raised to 1 so the ratio never divides by zero. E.g. median 4
             // and x 11 give floor(12/4) = 3; the log form gives floor(ln 3) = 1.
             if (takeLog)

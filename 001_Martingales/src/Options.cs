@@ -34,6 +34,7 @@ namespace Martingales
                     throw new ArgumentException("All parameter keys should start with hyphen(-)");
                 }
                 string key = args[i++].Substring(1);
+                if (i == args.Length) throw new ArgumentException("Parameter key -" + key + " has no value");
                 string v = args[i++];
                 o.Add(key, v);
             }

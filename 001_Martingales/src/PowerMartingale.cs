@@ -45,6 +45,7 @@ namespace Martingales
         public override void Reset()
         {
             martingaleValues[martingaleValues.Count - 1] = 0;
+            bettingValues.Clear();
         }
     }
 }

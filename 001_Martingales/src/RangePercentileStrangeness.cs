@@ -30,13 +30,12 @@ namespace Martingales
             if (sortedHistory.Count == 0 || sortedHistory.Count == 1)
                 return 0.0;
 
+            // The band comes from the current history, and a value inside it scores 0.
+            lowVal = Utils.percentile(sortedHistory, fraction);
+            highVal = Utils.percentile(sortedHistory, 100 - fraction);         
             if (x.Value >= lowVal && x.Value <= highVal)
                 return 0.0;
 
-            // The band is recomputed only after the check above, which used the bounds kept from
-            // the previous call.
-            lowVal = Utils.percentile(sortedHistory, fraction);
-            highVal = Utils.percentile(sortedHistory, 100 - fraction);         
             double xval = x.Value;
             double negVal = sortedHistory[0].Value;
 

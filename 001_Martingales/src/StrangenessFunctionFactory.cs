@@ -6,9 +6,9 @@ namespace Martingales
     {
         public static IStrangenessFunction Create(StrangenessFunctionType type, Parameters parameters = null)
         {                                     
-            var histsizeObj = parameters.Get(StrangenessFunctionParams.HistorySize);
-            var useLogObj = parameters.Get(StrangenessFunctionParams.StrangenessInLog);
-            var pctileObj = parameters.Get(StrangenessFunctionParams.Percentile);
+            var histsizeObj = parameters?.Get(StrangenessFunctionParams.HistorySize);
+            var useLogObj = parameters?.Get(StrangenessFunctionParams.StrangenessInLog);
+            var pctileObj = parameters?.Get(StrangenessFunctionParams.Percentile);
             switch (type)
             {
                 case StrangenessFunctionType.DistanceBased:

@@ -74,12 +74,48 @@ namespace Martingales.Tests
             Assert.Equal((2 + u * 2) / 4, probe.PValue(0), 12);
         }
 
+        [Fact]
+        public void PowerMartingaleRestartsFromItsNextBet()
+        {
+            IMartingale m = new PowerMartingale(0.95, 2, 10, new ValueStrangeness());
+            var rand = new Random(123);
+            for (int i = 0; i < 3; i++)
+            {
+                m.Compute(InstanceFactory.CreateInstance(5));
+                rand.NextDouble();
+            }
+            m.Reset();
+
+            // Every score ties, so p = u; the bets from before the reset no longer count.
+            double u = rand.NextDouble();
+            Assert.Equal(Math.Log(0.95) - 0.05 * Math.Log(u), m.Compute(InstanceFactory.CreateInstance(5)), 12);
+        }
+
+        [Fact]
+        public void StrangenessOfNegativeAndChangingHistories()
+        {
+            var negative = Sorted(-20, -19, -18, -17);
+            // Shifted by 20: median 1.5 and x 15 give floor(16 / 1.5) = 10.
+            Assert.Equal(10, new MedianStrangeness(10).ComputeStrangeness(InstanceFactory.CreateInstance(-5), negative, negative));
+
+            var range = new RangePercentileStrangeness(100, 10);
+            var wide = Sorted(Enumerable.Range(1, 100).Select(v => (double)v).ToArray());
+            var narrow = Sorted(1, 2, 3, 4, 5, 6, 7, 8, 9, 10);
+            Assert.Equal(0, range.ComputeStrangeness(InstanceFactory.CreateInstance(50), wide, wide));
+            // Band 1.9 to 9.1 of the current history: floor(50 / 9.1) = 5.
+            Assert.Equal(5, range.ComputeStrangeness(InstanceFactory.CreateInstance(50), narrow, narrow));
+            var low = Sorted(-10, -9, -8, -7, -6, -5, -4, -3, -2, -1);
+            range.ComputeStrangeness(InstanceFactory.CreateInstance(-100), low, low);
+            // Band -9.1 to -1.9, shifted by 10 with x: floor(15 / 8.1) = 1.
+            Assert.Equal(1, range.ComputeStrangeness(InstanceFactory.CreateInstance(5), low, low));
+        }
+
         [Theory]
-        [InlineData("benchmarks", "s,50,6,30,35,12,6", 6, 19, 6, 37, 25)]
-        [InlineData("benchmarks", "s,50,6,30,35,NA,6", 6, -1, 0, 37, 51)]
-        [InlineData("mc1001", "s,50,x,x,x,x,x,30,x,12,6", 6, 23, 6, 41, 21)]
-        [InlineData("m2call", "s,x,50,x,x,30,x,12,6", 6, 21, 6, 39, 23)]
-        [InlineData("m3c", "s,50,x,x,x,x,x,30,x,NA,6", 6, -1, 0, 41, 51)]
+        [InlineData("benchmarks", "s,50,6,30,35,12,6", 6, 19, 6, 37, 20)]
+        [InlineData("benchmarks", "s,50,6,30,35,NA,6", 6, -1, 0, 37, 20)]
+        [InlineData("mc1001", "s,50,x,x,x,x,x,30,x,12,6", 6, 23, 6, 41, 20)]
+        [InlineData("m2call", "s,x,50,x,x,25,x,12,6", 6, 21, 6, 34, 25)]
+        [InlineData("m3c", "s,50,x,x,x,x,x,30,x,NA,6", 6, -1, 0, 41, 20)]
         public void DatasetWindows(string format, string meta, int history, int valStart, int valLength, int forecastStart, int forecastLength)
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + format + ".csv");
