@@ -29,7 +29,7 @@ namespace Martingales
         /// Create an instance of data to be used in a sequence
         /// </summary>
         public InstanceBase(int val)
-            : this((double)val, DateTime.Now)
+            : this(val, DateTime.Now)
         {
         }
 

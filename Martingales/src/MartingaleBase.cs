@@ -70,18 +70,18 @@ namespace Martingales
         {
             // This also puts x's own score into svalues, so x is counted among its own ties.
             double svalueX = ComputeStrangenessValues(x);
-            int counter1 = 0;
-            int counter2 = 0;
+            int countGreater = 0;
+            int countEqual = 0;
 
             foreach (double si in svalues)
             {
                 if (si == svalueX)
                 {
-                    counter2 = counter2 + 1;
+                    countEqual = countEqual + 1;
                 }
                 else if (si > svalueX)
                 {
-                    counter1 = counter1 + 1;
+                    countGreater = countGreater + 1;
                 }
             }
 
@@ -89,7 +89,7 @@ namespace Martingales
             double u = randGenerator.NextDouble();
             // Strictly greater scores count in full, and ties count by a uniform draw. E.g. scores
             // {0,0,2,3}, x scoring 0 and u = 0.5 give (2 + 0.5·2)/4 = 0.75.
-            smoothedPValue = (counter1 + (u * counter2)) / (double)svalues.Count;
+            smoothedPValue = (countGreater + (u * countEqual)) / (double)svalues.Count;
                                                       
             return smoothedPValue;
         }
@@ -100,14 +100,14 @@ namespace Martingales
         /// </summary>
         protected virtual double ComputeStrangenessValues(Instance x)
         {
-            int tempCounter = 0;
+            int toSkip = 0;
             List<Instance> history = new List<Instance>(instancesQ);
             // A subclass may keep a longer queue, so only the newest strangenessHistory instances
             // are used.
             if (history.Count() > strangenessHistory)
-                tempCounter = history.Count() - strangenessHistory;
+                toSkip = history.Count() - strangenessHistory;
 
-            history = new List<Instance>(history.Skip(tempCounter));
+            history = new List<Instance>(history.Skip(toSkip));
             var shistory = new List<Instance>(history);
             // Sorting a copy leaves history in arrival order. The recompute loop depends on that
             // to end on the newest instance.

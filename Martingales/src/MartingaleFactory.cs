@@ -15,14 +15,14 @@ namespace Martingales
         {
             object epsilon = pars.Get(MartingaleParameters.PowerBettingEpsilon);
             object histSize = pars.Get(MartingaleParameters.PowerHistorySize);
-            object owner = pars.Get("history-size");
+            object strangenessHistSize = pars.Get("history-size");
             IStrangenessFunction sf = pars.Get(MartingaleParameters.StrangenessFunction) as IStrangenessFunction;
             if (sf == null)
             {
-                object type1 = pars.Get(MartingaleParameters.StrangenessFunctionType);
-                if (type1 != null)
+                object sfType = pars.Get(MartingaleParameters.StrangenessFunctionType);
+                if (sfType != null)
                 {
-                    sf = StrangenessFunctionFactory.Create((StrangenessFunctionType)type1, pars);
+                    sf = StrangenessFunctionFactory.Create((StrangenessFunctionType)sfType, pars);
                 }
             }
             switch (type)
@@ -34,11 +34,11 @@ namespace Martingales
                     }
                     if (sf != null)
                     {
-                        return new PowerMartingale(Convert.ToDouble(epsilon), Convert.ToInt32(histSize), Convert.ToInt32(owner), sf);
+                        return new PowerMartingale(Convert.ToDouble(epsilon), Convert.ToInt32(histSize), Convert.ToInt32(strangenessHistSize), sf);
                     }
                     else
                     {
-                        return new PowerMartingale(Convert.ToDouble(epsilon), Convert.ToInt32(histSize), Convert.ToInt32(owner));
+                        return new PowerMartingale(Convert.ToDouble(epsilon), Convert.ToInt32(histSize), Convert.ToInt32(strangenessHistSize));
                     }
                 case MartingaleType.PowerAvg:
                     if ( histSize == null)
@@ -47,11 +47,11 @@ namespace Martingales
                     }
                     if (sf != null)
                     {
-                        return new PowerMartingaleAverage(Convert.ToInt32(histSize), Convert.ToInt32(owner), sf);
+                        return new PowerMartingaleAverage(Convert.ToInt32(histSize), Convert.ToInt32(strangenessHistSize), sf);
                     }
                     else
                     {
-                        return new PowerMartingaleAverage(Convert.ToInt32(histSize), Convert.ToInt32(owner));
+                        return new PowerMartingaleAverage(Convert.ToInt32(histSize), Convert.ToInt32(strangenessHistSize));
                     }
                 default:
                     throw new ArgumentException("Unknown martingale type requested. See the type MartingaleType for valid types");

@@ -56,7 +56,7 @@ namespace Martingales
             double d;
             if (double.TryParse(v, out d))
             {
-                val = (double)d;
+                val = d;
             }
             else
             {

@@ -98,65 +98,65 @@ namespace Martingales
             double eps = 1e-6;
 
             // overflow limit for the rescaling below
-            double  lim = 4.503599627370496E15;
+            double  large = 4.503599627370496E15;
 
             // rescaling factor for overflow protection
-            double precision = 2.220446049250313E-16;
+            double inverseLarge = 2.220446049250313E-16;
 
             if (x > 1 && x > n)
             {
                 //Numerical recipes gcf version
-                double aGcf = 1.0 - n;
-                double tnb = x + aGcf + 1;
-                double nLargestPriorFrac = 0;
-                double pLargestPriorFrac = 1;
-                double rLargestPriorNum = x;
-                double tPracticalLimit = x + 1;
-                double tLimitOverflow = tnb * x;
-                double frac = tPracticalLimit / tLimitOverflow;
-                double r = 1;
+                double a = 1.0 - n;
+                double c = x + a + 1;
+                double df = 0;
+                double pkm2 = 1;
+                double qkm2 = x;
+                double pkm1 = x + 1;
+                double qkm1 = c * x;
+                double ans = pkm1 / qkm1;
+                double err = 1;
                 // Iterates until successive fractions differ by no more than eps, relatively.
-                while (r > eps)
+                while (err > eps)
                 {
-                    nLargestPriorFrac += 1;
-                    aGcf = aGcf + 1;
-                    tnb = tnb + 2;
-                    double part1 = (aGcf * nLargestPriorFrac);
-                    double tThisTractablePart = (tPracticalLimit * tnb) - (pLargestPriorFrac * part1);
-                    double tLargestPriorNum = (tLimitOverflow * tnb) - (rLargestPriorNum * part1);
+                    df += 1;
+                    a = a + 1;
+                    c = c + 2;
+                    double nk = (a * df);
+                    double pk = (pkm1 * c) - (pkm2 * nk);
+                    double qk = (qkm1 * c) - (qkm2 * nk);
                     // A zero denominator skips the update and forces another pass.
-                    if (tLargestPriorNum != 0)
+                    if (qk != 0)
                     {
-                        double fGcLargestPriorFrac = tThisTractablePart / tLargestPriorNum;
-                        r = Math.Abs((frac - fGcLargestPriorFrac) / fGcLargestPriorFrac);
-                        frac = fGcLargestPriorFrac;
+                        double r = pk / qk;
+                        err = Math.Abs((ans - r) / r);
+                        ans = r;
                     }
                     else
                     {
-                        r = 1;
+                        err = 1;
                     }
-                    pLargestPriorFrac = tPracticalLimit;
-                    tPracticalLimit = tThisTractablePart;
-                    rLargestPriorNum = tLimitOverflow;
-                    tLimitOverflow = tLargestPriorNum;
+                    pkm2 = pkm1;
+                    pkm1 = pk;
+                    qkm2 = qkm1;
+                    qkm1 = qk;
 
                     // this is the rescaling due to near over/under flow of above determinant calcs.
-                    if (Math.Abs(tThisTractablePart) > lim)
+                    if (Math.Abs(pk) > large)
                     {
-                        // All four terms are scaled alike, so the ratios that feed frac do not
+                        // All four terms are scaled alike, so the ratios that feed ans do not
                         // change.
-                        pLargestPriorFrac = pLargestPriorFrac * precision;
-                        tPracticalLimit = tPracticalLimit * precision;
-                        rLargestPriorNum = rLargestPriorNum * precision;
-                        tLimitOverflow = tLimitOverflow * precision;
+                        pkm2 = pkm2 * inverseLarge;
+                        pkm1 = pkm1 * inverseLarge;
+                        qkm2 = qkm2 * inverseLarge;
+                        qkm1 = qkm1 * inverseLarge;
                     }
 
                 } //convergence check
 
-                var a = MoreMaths.Utils.LogGamma(n) + x - (n * Math.Log(x));
-                // Staying in log space means e^a is never formed. log1p keeps precision when
-                // frac·e^−a is small.
-                return a + Utils.Log1p(-frac * Math.Exp(-a));
+                var t = MoreMaths.Utils.LogGamma(n) + x - (n * Math.Log(x));
+                // Staying in log space means e^t is never formed. log1p keeps precision when
+                // ans·e^−t is small.
+                return t + Utils.Log1p(-ans * Math.Exp(-t));
 
             }
             else // series summation
@@ -198,9 +198,8 @@ namespace Martingales
             else
             {
                 RecomputeCounter++;
-                Tuple<double, double[]> strangenessResult = Tuple.Create(ComputeStrangenessValues(x), svalues.ToArray());
-                svalueX = strangenessResult.Item1;
-                double[] strangenessVals = strangenessResult.Item2;
+                svalueX = ComputeStrangenessValues(x);
+                double[] strangenessVals = svalues.ToArray();
                 var hist = instancesQ.Skip(instancesQ.Count - strangenessVals.Length).ToList();
                 for (int i = 0; i < hist.Count; i++)
                 {
@@ -223,8 +222,6 @@ namespace Martingales
             // counts once.
             countGreater = (ulong)instToStrangeness.Where(a=>a.Value.strangeness > svalueX).Select(a=>a.Value.numValues).Sum();
             countEqual = (ulong)instToStrangeness.Where(a => a.Value.strangeness == svalueX).Select(a => a.Value.numValues).Sum();
-
-            var newA = instToStrangeness.Select(a => a.Value.strangeness * a.Value.numValues).Sum() / instancesQ.Count;
 
             double u = randGenerator.NextDouble();
 

@@ -119,7 +119,7 @@ internal class SlowPosTrendStrangeness : StrangenessBase
              for (int i=0; i<data.Count; i++)
              { 
                  double y = data[i].Value;
-                 double x = (double)(data[i].Time - pivot).TotalSeconds;
+                 double x = (data[i].Time - pivot).TotalSeconds;
                  
                  sumOfIndex += x;
                  sumOfValues += y;

@@ -16,7 +16,7 @@ namespace Martingales
                     {
                         throw new ArgumentException("The distance based strangeness function requires a history size parameter");
                     }
-                    return new DistanceStrangeness(((int)histsizeObj));
+                    return new DistanceStrangeness((int)histsizeObj);
 
                 case StrangenessFunctionType.Percentile:
                     if (histsizeObj == null || pctileObj == null)
@@ -24,7 +24,7 @@ namespace Martingales
                         throw new ArgumentException("The percentile strangeness function requires history size and percentile parameter");
                     }
                     var usePrctileLog = (useLogObj == null) ? false : Convert.ToBoolean(useLogObj);
-                    return new PercentileStrangeness(((int)histsizeObj), (int)pctileObj, usePrctileLog);
+                    return new PercentileStrangeness((int)histsizeObj, (int)pctileObj, usePrctileLog);
 
                 case StrangenessFunctionType.RangePercentile:
                     if (histsizeObj == null || pctileObj == null)
@@ -32,7 +32,7 @@ namespace Martingales
                         throw new ArgumentException("The range percentile strangeness function requires history size and percentile parameter");
                     }
                     var useRangePrctileLog = (useLogObj == null) ? false : Convert.ToBoolean(useLogObj);
-                    return new RangePercentileStrangeness(((int)histsizeObj), (int)pctileObj, useRangePrctileLog);
+                    return new RangePercentileStrangeness((int)histsizeObj, (int)pctileObj, useRangePrctileLog);
 
                 case StrangenessFunctionType.Median:
                     if (histsizeObj == null)
@@ -40,7 +40,7 @@ namespace Martingales
                         throw new ArgumentException("The distance based strangeness function requires a history size parameter");
                     }
                     var mslog = (useLogObj == null) ? false : Convert.ToBoolean(useLogObj);
-                    return new MedianStrangeness(((int)histsizeObj), mslog);
+                    return new MedianStrangeness((int)histsizeObj, mslog);
 
                 case StrangenessFunctionType.SlowPosTrend:
                     {
@@ -48,8 +48,8 @@ namespace Martingales
                         {
                             throw new ArgumentException("The slow positive trend strangeness function requires window size and percentile parameter");
                         }
-                        var gamma = 0.1;
-                        return new SlowPosTrendStrangeness(((int)histsizeObj), Convert.ToDouble(pctileObj), gamma);
+                        var slopeThresh = 0.1;
+                        return new SlowPosTrendStrangeness((int)histsizeObj, Convert.ToDouble(pctileObj), slopeThresh);
                     }
 
                 case StrangenessFunctionType.SlowNegTrend:
@@ -58,9 +58,9 @@ namespace Martingales
                         {
                             throw new ArgumentException("The slow negative trend strangeness function requires window size and percentile parameter");
                         }
-                        double gamma = 0.1;
+                        double slopeThresh = 0.1;
 
-                        return new SlowNegTrendStrangeness(((int)histsizeObj), Convert.ToDouble(pctileObj), gamma);
+                        return new SlowNegTrendStrangeness((int)histsizeObj, Convert.ToDouble(pctileObj), slopeThresh);
                     }
                 default:
                     throw new ArgumentException("Unknown strangeness function type " + type);
