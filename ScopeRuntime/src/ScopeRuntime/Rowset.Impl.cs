@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Analytics.Interfaces;
 using Microsoft.Analytics.Types.Sql;
-using @IO = System.IO;
 
 namespace ScopeRuntime
 {
@@ -43,8 +42,7 @@ namespace ScopeRuntime
         /// <param name="index">Index of the value to retrieve</param>
         public override T Get<T>(int index)
         {
-            T value = (T)this.values[index].Value;
-            return value;
+            return (T)this.values[index].Value;
         }
 
         /// <summary>
@@ -472,12 +470,11 @@ namespace ScopeRuntime
         static private ComplexType Create(Type complexType, ScopeType[] genericargs)
         {
             var type = complexType.MakeGenericType(genericargs.Select(t => t.ClrType).ToArray());
-            var ctor = (ComplexType)Activator.CreateInstance(type, System.Reflection.BindingFlags.NonPublic |
+            return (ComplexType)Activator.CreateInstance(type, System.Reflection.BindingFlags.NonPublic |
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.CreateInstance,
                 null,
                 genericargs,
                 null);
-            return ctor;
         }
     }
 
@@ -891,8 +888,8 @@ namespace ScopeRuntime
             {
                 var key = d.Key;
                 var value = d.Value;
-                var textType = value != null ? value.GetType() : typeof(string);
-                var type = ScopeTypes.Supported[textType];
+                var valueType = value != null ? value.GetType() : typeof(string);
+                var type = ScopeTypes.Supported[valueType];
                 dlist.Add("{" + ScopeTypes.String.ToExpression(key) + ", " + type.ToExpression(value) + "}");
             }
             return string.Format("new {0}(new Dictionary<string,object>{{{1}}})", CSharpName, string.Join(", ", dlist));

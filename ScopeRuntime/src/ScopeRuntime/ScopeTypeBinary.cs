@@ -77,8 +77,8 @@ namespace ScopeRuntime
             for (int charIndex = 0; byteIndex < v.Length; charIndex += 2)
             {
                 byte value = v[byteIndex];
-                chars[charIndex] = this.hexdigits[(int)value >> 4];
-                chars[charIndex + 1] = this.hexdigits[(int)value & 15];
+                chars[charIndex] = this.hexdigits[value >> 4];
+                chars[charIndex + 1] = this.hexdigits[value & 15];
                 ++byteIndex;
             }
 
@@ -116,19 +116,18 @@ namespace ScopeRuntime
 
         internal static bool TryParseHex(char ch, out int hex)
         {
-            var code = (int)ch;
             hex = -1;
-            if (code >= 48 && code <= 57)
+            if (ch >= '0' && ch <= '9')
             {
-                hex = (int)ch - 48;
+                hex = ch - '0';
             }
-            else if (code >= 65 && code <= 70)
+            else if (ch >= 'A' && ch <= 'F')
             {
-                hex = (int)ch + 10 - 65;
+                hex = ch + 10 - 'A';
             }
-            else if (code >= 97 && code <= 102)
+            else if (ch >= 'a' && ch <= 'f')
             {
-                hex = (int)ch + 10 - 97;
+                hex = ch + 10 - 'a';
             }
 
             return hex >= 0;

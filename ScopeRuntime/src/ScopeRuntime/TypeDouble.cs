@@ -58,7 +58,7 @@ namespace ScopeRuntime
 
         public override string ToString(double v)
         {
-            return v.ToString("R", CultureInfo.InvariantCulture);
+            return v.ToString(RoundTrippable, CultureInfo.InvariantCulture);
         }
 
         public override bool TryParse(string s, out double v)

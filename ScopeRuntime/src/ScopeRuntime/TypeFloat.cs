@@ -56,7 +56,7 @@ namespace ScopeRuntime
 
         public override string ToString(float v)
         {
-            return v.ToString("R", CultureInfo.InvariantCulture);
+            return v.ToString(ScopeTypeDouble.RoundTrippable, CultureInfo.InvariantCulture);
         }
 
         public override bool TryParse(string s, out float v)
